@@ -150,6 +150,7 @@ public static class Program {
         foreach (GameObject obj in Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)) {
             SpriteRenderer sprite = obj.GetComponent<SpriteRenderer>();
             Text text = obj.GetComponent<Text>();
+            UnityEngine.UI.Slider slider = obj.GetComponent<UnityEngine.UI.Slider>();
             if (sprite != null) {
                 Vector3 at = obj.transform.position;
                 view.AppendFormat("\n{0} at ({1:0.00}, {2:0.00})", obj.name, at.x, at.y).Append(sprite.sprite == null ? "" : " " + sprite.sprite);
@@ -164,8 +165,8 @@ public static class Program {
             } else if (text?.color.a > 0) {
                 view.Append("\n\"" + text.text.Replace("\n", ", ") + "\"");
             }
-            if (obj.GetComponent<UnityEngine.UI.Slider>() != null) {
-                view.AppendFormat("\n{0}: {1:0.00}", obj.name, obj.GetComponent<UnityEngine.UI.Slider>().value);
+            if (slider != null) {
+                view.AppendFormat("\n{0}: {1:0.00}", obj.name, slider.value);
             }
         }
         return view.ToString();

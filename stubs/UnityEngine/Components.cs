@@ -5,10 +5,8 @@ using System.Linq;
 
 namespace UnityEngine {
 
-    public class Renderer : Component {
-        public virtual Bounds bounds {
-            get { return new Bounds(transform.position, Vector3.zero); }
-        }
+    public abstract class Renderer : Component {
+        public abstract Bounds bounds { get; }
     }
 
     public class SpriteRenderer : Renderer {

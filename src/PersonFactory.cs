@@ -58,12 +58,12 @@ public class PersonFactory : MonoBehaviour {
 
             GameObject child = (Instantiate(Resources.Load("NameTag")) as GameObject);
             NameTag tag = child.GetComponent<NameTag>();
-            GameObject instance = (GameObject)Instantiate(obj, positons[i], Quaternion.identity);
+            GameObject instance = Instantiate(obj, positons[i], Quaternion.identity);
             ret.Add(instance);
 
             // Name tag is parented after instantiation and placed 0.12 units above the person.
             child.transform.parent = instance.transform;
-            child.gameObject.transform.localPosition = new Vector2(0, 0.12f);
+            child.transform.localPosition = new Vector2(0, 0.12f);
 
             instance.GetComponent<Person>().name = randElem(names);
 

@@ -21,10 +21,10 @@ namespace UnityEngine {
             return Copy((GameObject)original, null);
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-            GameObject copy = Copy((GameObject)original, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
+            GameObject copy = Copy((GameObject)(Object)original, null);
             copy.transform.position = position;
-            return copy;
+            return (T)(Object)copy;
         }
 
         // A deep copy of the object tree; each copy gets its own components and children.
@@ -71,10 +71,6 @@ namespace UnityEngine {
             this.name = name;
             components.Add(new Transform { gameObject = this });
             Engine.live.Add(this);
-        }
-
-        public GameObject gameObject {
-            get { return this; }
         }
 
         public Transform transform {

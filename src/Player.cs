@@ -61,9 +61,7 @@ public class Player : MonoBehaviour {
         setDirection(horizontal, vertical);
 		HandleAnimation (direction);
 
-        Vector2 playerPos = GetMovement(horizontal, vertical);
-
-        playerRigidBody.velocity = playerPos;       
+        playerRigidBody.velocity = GetMovement(horizontal, vertical);
     }
 
     public enum Direction {

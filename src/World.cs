@@ -43,7 +43,6 @@ public class World : MonoBehaviour {
 		int days = (int)(dt / 86400f);
 		int hours = (int)((dt - (days * 86400f)) / 3600f);
 		int minutes = (int)((dt - (days * 86400f) - (hours * 3600f)) / 60f);
-		int[] time = { days, hours, minutes };
-		return time;
+		return new int[] { days, hours, minutes };
 	}
 }

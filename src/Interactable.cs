@@ -31,10 +31,10 @@ public abstract class Interactable : MonoBehaviour {
         /// Runs the choice, clears all buttons under the popup, hides the dialog and unpauses the
         /// game.
         /// </summary>
-        public void handle(GameObject dialog, Interactable interactable) {
+        public void handle(GameObject popup, Interactable interactable) {
             action.Invoke();
             Debug.Log("Pressed " + msg);
-            foreach (Transform child in dialog.transform)
+            foreach (Transform child in popup.transform)
             {
                 Destroy(child.gameObject);
             }
@@ -75,11 +75,11 @@ public abstract class Interactable : MonoBehaviour {
     }
 
 
-    private void makeButton(GameObject dialog, Option op) {
+    private void makeButton(GameObject popup, Option op) {
         GameObject option = (GameObject)Instantiate(Resources.Load("ui/OptionButton"));
-        option.transform.SetParent(dialog.transform, false);
+        option.transform.SetParent(popup.transform, false);
         // Listener passes the popup as the parent whose children handle destroys.
-        option.GetComponent<Button>().onClick.AddListener(() => { op.handle(dialog,this); });
+        option.GetComponent<Button>().onClick.AddListener(() => { op.handle(popup,this); });
         option.GetComponentInChildren<Text>().text = op.msg;
     }
 

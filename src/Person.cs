@@ -69,11 +69,11 @@ public class Person : Interactable {
     /// 0.7 against 0.4 adds 0.3 and plays the success sound.
     /// </summary>
     private void doAction(float attribute, string successAudio, string failureAudio) {
-        float randy = Random.Range(0.0f, 1.0f);
+        float roll = Random.Range(0.0f, 1.0f);
 
         AudioSource src = GetComponent<AudioSource>();
-        string clipName = attribute < randy ? failureAudio : successAudio;
-        FindObjectOfType<Player>().favor += attribute - randy;
+        string clipName = attribute < roll ? failureAudio : successAudio;
+        FindObjectOfType<Player>().favor += attribute - roll;
 
         src.clip = Resources.Load<AudioClip>(clipName);
         src.Play();
